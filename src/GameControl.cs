@@ -93,6 +93,7 @@ public class GameControl : MonoBehaviour {
 			string textoTempo;
 			textoTempo = string.Format ("{0:0}:{1:00}", minutosContagem,segundosContagem);
 			string objetivo = DialogueLua.GetVariable("Objetivo").AsString;
+			StartCoroutine(SaveScore(DialogueLua.GetVariable("Email").AsString, PlayerScore, textoTempo, objetivo));
 		}
 		
 		// On a new game the player is whichever object tagged Personagens comes last in the
@@ -264,7 +265,7 @@ public class GameControl : MonoBehaviour {
 
 	IEnumerator SaveScore(string id, int score, string tempo, string objetivo)
 	{
-		string ScoreUserURL = "http://203.0.113.10/jogodatabela/SetScore.php";
+		string ScoreUserURL = (Environment.GetEnvironmentVariable("SERVIDOR_SCORE") ?? "http://203.0.113.10") + "/jogodatabela/SetScore.php";
 		WWWForm form = new WWWForm();
 		
 		form.AddField("id", id);

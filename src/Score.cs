@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Score : MonoBehaviour {
+
+	public static float time;
+	public static int score;
+}
