@@ -84,11 +84,11 @@ public class GameControl : MonoBehaviour {
 			MainMenu.load = false;
 			
 			int PlayerScore = DialogueLua.GetVariable("Score").AsInt;
-			float __time = Score.time;
+			float tempo = Score.time;
 			// Calcula os minutos
-			int minutosContagem = Mathf.FloorToInt(__time/60);
+			int minutosContagem = Mathf.FloorToInt(tempo/60);
 			// Calcula os segundos
-			int segundosContagem = Mathf.FloorToInt(__time - (minutosContagem*60));
+			int segundosContagem = Mathf.FloorToInt(tempo - (minutosContagem*60));
 			// Formata os textos
 			string textoTempo;
 			textoTempo = string.Format ("{0:0}:{1:00}", minutosContagem,segundosContagem);
