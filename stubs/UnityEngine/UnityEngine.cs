@@ -167,23 +167,17 @@ namespace UnityEngine
 		}
 	}
 
+	// A failed post does not throw, as with the engine's WWW.
 	public class WWW
 	{
-		public string text;
-		public string error;
-
 		public WWW(string url, WWWForm form)
 		{
 			try
 			{
-				HttpResponseMessage response = new HttpClient().PostAsync(url, new FormUrlEncodedContent(form.fields)).Result;
-				text = response.Content.ReadAsStringAsync().Result;
-				if (!response.IsSuccessStatusCode)
-					error = (int)response.StatusCode + " " + response.ReasonPhrase;
+				new HttpClient().PostAsync(url, new FormUrlEncodedContent(form.fields)).Wait();
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				error = e.Message;
 			}
 		}
 	}
